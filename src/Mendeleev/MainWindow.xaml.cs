@@ -88,6 +88,8 @@ namespace Mendeleev
                 path.Add(Qs[index]);
                 Qs.RemoveAt(index);
             }
+            foreach (Button el in GetLogicalChildCollection<Button>(RootGrid))
+                el.Tag = null;
             for (byte i = 1; i < 10; i++)
                 GetByName<Button>(path[i-1].A).Tag = path[i];
             nextIndex = 0;
@@ -108,7 +110,7 @@ namespace Mendeleev
                     balls(100);
                     clicks_right++;
                     label_Copy.Text = ((Question)((Button)sender).Tag).Q;
-                    nextIndex = nextIndex == path.Count - 3 ? -1 : nextIndex + 1;
+                    nextIndex = nextIndex == path.Count - 2 ? -1 : nextIndex + 1;
                 }
                 else
                 {
@@ -119,6 +121,7 @@ namespace Mendeleev
             {
                 MessageBox.Show($"Поздравляю! Вы прошли игру, заработав {label.Content} баллов");
                 RunCommand(true);
+                blockTable(true);
             }
         }
         private struct Question { internal string Q, A; }
@@ -203,7 +206,6 @@ namespace Mendeleev
             new Question() { A = "Sr", Q = "Назван в честь шотландской деревни, он дает фейерверки красного цвета. "},
             new Question() { A = "Tc", Q = "Используется в ренгени для того, чтобы обнаружить рак костей. "},
             new Question() { A = "Ti", Q = "Этот элемент не вызывает аллергии и может быть использован для пирсинга."},
-            new Question() { A = "Ti", Q = "Этот элемент не вызывает аллергии и может быть использован для пирсинга. "},
             new Question() { A = "V", Q = "Этот элемент добавляют в сталь, чтобы сделать её сильнее, и он находится во многих инструментах."},
             new Question() { A = "Y", Q = "Были слухи, что этот элемент имеет странные и мистические свойства. "},
             new Question() { A = "Zn", Q = "Из-за того, что он быстро корродирует, его добавляют в сталь для увеличения долговечности."},
