@@ -131,9 +131,9 @@ namespace Mendeleev
             {
                 HttpWebRequest request;
                 if (!doAdd)
-                    request = (HttpWebRequest)WebRequest.Create("https://script.google.com/macros/s/YOUR_SCRIPT_ID/exec");
+                    request = (HttpWebRequest)WebRequest.Create(Properties.Settings.Default.ScriptUrl);
                 else
-                    request = (HttpWebRequest)WebRequest.Create("https://script.google.com/macros/s/YOUR_SCRIPT_ID/exec" +
+                    request = (HttpWebRequest)WebRequest.Create(Properties.Settings.Default.ScriptUrl +
                                                                     "?a=add" +
                                                                     $"&name={Uri.EscapeDataString(name ?? string.Empty)}" +
                                                                     $"&score={MAX}" +

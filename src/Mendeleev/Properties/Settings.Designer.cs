@@ -12,5 +12,14 @@ namespace Mendeleev.Properties {
                 return defaultInstance;
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://script.google.com/macros/s/YOUR_SCRIPT_ID/exec")]
+        public string ScriptUrl {
+            get {
+                return ((string)(this["ScriptUrl"]));
+            }
+        }
     }
 }
