@@ -15,10 +15,10 @@ namespace Mendeleev
     /// </summary>
     public partial class MainWindow : Window
     {
-        private int MAX = 0;
+        private int maxScore = 0;
         private List<Question> path;
         private int nextIndex;
-        private int iBalls;
+        private int score;
         private string name;
         private int clicks = 0;
         private int clicks_right = 0;
@@ -31,14 +31,14 @@ namespace Mendeleev
             foreach (Button el in GetLogicalChildCollection<Button>(RootGrid).Where(e => e.Name != "btnNewGame"))
                 el.PreviewMouseDown += H_PreviewMouseDown;
         }
-        private void balls(int b)//Баллы
+        private void addScore(int points)//Баллы
         {
-            iBalls += b;
-            MAX = Math.Max(MAX, iBalls);
-            label.Content = $"{iBalls} б.";
-            if (iBalls <= 0)
+            score += points;
+            maxScore = Math.Max(maxScore, score);
+            label.Content = $"{score} б.";
+            if (score <= 0)
             {
-                MessageBox.Show($"Вы проиграли со счётом {MAX}");
+                MessageBox.Show($"Вы проиграли со счётом {maxScore}");
                 RunCommand(true);
                 blockTable(true);
             }
@@ -74,8 +74,8 @@ namespace Mendeleev
         private void btnNewGame_Click(object sender, RoutedEventArgs e)//Новая игра
         {
             List<Question> Qs = new List<Question>(this.Qs);
-            MAX = 0;
-            iBalls = 0;
+            maxScore = 0;
+            score = 0;
             path = new List<Question>() { Qs[0] };//Создание пути, первый путь - водород
             Qs.RemoveAt(0);
             Random rnd = new Random();
@@ -107,14 +107,14 @@ namespace Mendeleev
                 var now = ((Button)sender).Name;
                 if (obj == now)
                 {
-                    balls(100);
+                    addScore(100);
                     clicks_right++;
                     label_Copy.Text = ((Question)((Button)sender).Tag).Q;
                     nextIndex = nextIndex == path.Count - 2 ? -1 : nextIndex + 1;
                 }
                 else
                 {
-                    balls(-50);
+                    addScore(-50);
                 }
             }
             catch
@@ -136,7 +136,7 @@ namespace Mendeleev
                     request = (HttpWebRequest)WebRequest.Create(Properties.Settings.Default.ScriptUrl +
                                                                     "?a=add" +
                                                                     $"&name={Uri.EscapeDataString(name ?? string.Empty)}" +
-                                                                    $"&score={MAX}" +
+                                                                    $"&score={maxScore}" +
                                                                     $"&right={clicks_right}" +
                                                                     $"&wrong={clicks - clicks_right}");
                 
