@@ -29,13 +29,13 @@ namespace Mendeleev
             blockTable(true);
             // Всем кнопкам обработчик
             foreach (Button el in GetLogicalChildCollection<Button>(RootGrid).Where(e => e.Name != "btnNewGame"))
-                el.PreviewMouseDown += H_PreviewMouseDown;
+                el.PreviewMouseDown += Element_PreviewMouseDown;
         }
         private void addScore(int points)//Баллы
         {
             score += points;
             maxScore = Math.Max(maxScore, score);
-            label.Content = $"{score} б.";
+            lblScore.Content = $"{score} б.";
             if (score <= 0)
             {
                 MessageBox.Show($"Вы проиграли со счётом {maxScore}");
@@ -79,7 +79,7 @@ namespace Mendeleev
             path = new List<Question>() { Qs[0] };//Создание пути, первый путь - водород
             Qs.RemoveAt(0);
             Random rnd = new Random();
-            label.Content = 0;
+            lblScore.Content = 0;
             clicks = clicks_right = 0;
             name = Interaction.InputBox("Как Вас зовут?", "Введите имя", "Иван Петрович");
             for (byte i = 0; i < 10; i++)
@@ -94,11 +94,11 @@ namespace Mendeleev
                 GetByName<Button>(path[i-1].A).Tag = path[i];
             nextIndex = 0;
             MessageBox.Show(path[0].Q, "Игра начата!");
-            label_Copy.Text = path[0].Q;
+            txtQuestion.Text = path[0].Q;
             blockTable(false);
         }
         private T GetByName<T>(string name) => (T)FindName(name);//Найти по имени
-        private void H_PreviewMouseDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        private void Element_PreviewMouseDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
             clicks++;
             try
@@ -109,7 +109,7 @@ namespace Mendeleev
                 {
                     addScore(100);
                     clicks_right++;
-                    label_Copy.Text = ((Question)((Button)sender).Tag).Q;
+                    txtQuestion.Text = ((Question)((Button)sender).Tag).Q;
                     nextIndex = nextIndex == path.Count - 2 ? -1 : nextIndex + 1;
                 }
                 else
@@ -119,7 +119,7 @@ namespace Mendeleev
             }
             catch
             {
-                MessageBox.Show($"Поздравляю! Вы прошли игру, заработав {label.Content} баллов");
+                MessageBox.Show($"Поздравляю! Вы прошли игру, заработав {lblScore.Content} баллов");
                 RunCommand(true);
                 blockTable(true);
             }
@@ -151,7 +151,7 @@ namespace Mendeleev
             }
             return "";
         }
-        private void Label_MouseDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        private void btnRecords_MouseDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
             Regex regex = new Regex("BEGIN(.*?)END");
             var response = RunCommand(false);
