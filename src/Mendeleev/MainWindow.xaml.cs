@@ -49,23 +49,21 @@ namespace Mendeleev
                 el.IsEnabled = !block;
             btnNewGame.IsEnabled = true;
         }
-        private static List<T> GetLogicalChildCollection<T>(object parent) where T : DependencyObject
+        private static List<T> GetLogicalChildCollection<T>(DependencyObject parent) where T : DependencyObject
         {
             List<T> logicalCollection = new List<T>();
-            GetLogicalChildCollection(parent as DependencyObject, logicalCollection);
+            GetLogicalChildCollection(parent, logicalCollection);
             return logicalCollection; // Вывод всех кнопок
         }
         private static void GetLogicalChildCollection<T>(DependencyObject parent, List<T> logicalCollection) where T : DependencyObject
         {
-            System.Collections.IEnumerable children = LogicalTreeHelper.GetChildren(parent);
-            foreach (object child in children)
+            foreach (object child in LogicalTreeHelper.GetChildren(parent))
             {
-                if (child is DependencyObject)
+                if (child is DependencyObject depChild)
                 {
-                    DependencyObject depChild = child as DependencyObject;
-                    if (child is T)
+                    if (child is T found)
                     {
-                        logicalCollection.Add(child as T);
+                        logicalCollection.Add(found);
                     }
                     GetLogicalChildCollection(depChild, logicalCollection);
                 }
@@ -103,9 +101,7 @@ namespace Mendeleev
             clicks++;
             try
             {
-                var obj = path[nextIndex].A;
-                var now = ((Button)sender).Name;
-                if (obj == now)
+                if (path[nextIndex].A == ((Button)sender).Name)
                 {
                     addScore(100);
                     clicks_right++;
@@ -129,18 +125,18 @@ namespace Mendeleev
         {
             try
             {
-                HttpWebRequest request;
+                WebRequest request;
                 if (!doAdd)
-                    request = (HttpWebRequest)WebRequest.Create(Properties.Settings.Default.ScriptUrl);
+                    request = WebRequest.Create(Properties.Settings.Default.ScriptUrl);
                 else
-                    request = (HttpWebRequest)WebRequest.Create(Properties.Settings.Default.ScriptUrl +
+                    request = WebRequest.Create(Properties.Settings.Default.ScriptUrl +
                                                                     "?a=add" +
                                                                     $"&name={Uri.EscapeDataString(name ?? string.Empty)}" +
                                                                     $"&score={maxScore}" +
                                                                     $"&right={clicks_right}" +
                                                                     $"&wrong={clicks - clicks_right}");
                 
-                var response = (HttpWebResponse)request.GetResponse();
+                var response = request.GetResponse();
                 var body = new System.IO.StreamReader(response.GetResponseStream()).ReadToEnd();
                 response.Close();
                 return body;
