@@ -125,18 +125,18 @@ namespace Mendeleev
         {
             try
             {
-                WebRequest request;
+                HttpWebRequest request;
                 if (!doAdd)
-                    request = WebRequest.Create(Properties.Settings.Default.ScriptUrl);
+                    request = (HttpWebRequest)WebRequest.Create(Properties.Settings.Default.ScriptUrl);
                 else
-                    request = WebRequest.Create(Properties.Settings.Default.ScriptUrl +
+                    request = (HttpWebRequest)WebRequest.Create(Properties.Settings.Default.ScriptUrl +
                                                                     "?a=add" +
                                                                     $"&name={Uri.EscapeDataString(name ?? string.Empty)}" +
                                                                     $"&score={maxScore}" +
                                                                     $"&right={clicks_right}" +
                                                                     $"&wrong={clicks - clicks_right}");
                 
-                var response = request.GetResponse();
+                var response = (HttpWebResponse)request.GetResponse();
                 var body = new System.IO.StreamReader(response.GetResponseStream()).ReadToEnd();
                 response.Close();
                 return body;
